@@ -75,3 +75,73 @@ public class AdVideoInfo {
 		return "isFIrst: " + isFirstShowAd + ", adCNT " + todayAdCount + ", resetTime: " + resetTime;
 	}
 }
+
+public enum CountryType {
+    NONE = 0,
+    Korean,
+    English,
+    Japanese
+}
+
+public enum SceneType {
+    Splash,
+    Loading,
+    SelectStage,
+    SelectLevel,
+    InGame
+}
+
+public enum PopupType {
+    HintPopup,
+    ShopPopup,
+    TutorialPopup,
+    StageClearPopup,
+    ShowAdPopup,
+    CollectPopup,
+    CollectDetailPopup,
+    CreditPopup,
+    CoinAdPopup,
+    SettingTuto,
+    KoreanTuto
+}
+
+public enum TutorialStep {
+    FirstStart = 0,
+    TwoWordGen,
+    NoMatch,
+    AllClear
+}
+
+public enum EffectSound {
+    Touch,
+    CardTouch,
+    CardAnswer,
+    Collecting,
+    Result,
+    Coin,
+    Unlock
+}
+
+public enum RewardVideoType {
+    NULL,
+    GetCoin,
+    GetCoinX3
+}
+
+public enum ShopCellType {
+    Ad,
+    RemoveAd,
+    Coin
+}
+
+public enum ButtonType {
+    Locked,
+    Challanging,
+    Cleard
+}
+
+public enum ClearState {
+    LevelClear,
+    StageClear,
+    StageAllClear
+}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using MPGamePackage;
+using GarmeRen;
 
 public class SelectStageController : Singleton<SelectStageController>, IBackable {
 
@@ -56,7 +56,7 @@ public class SelectStageController : Singleton<SelectStageController>, IBackable
 			GlobalValue.isFirstAccess = false;
 
 			// The cross-promotion interstitial appears only on the first access in a run.
-			MPGamePackage.Singleton<CrossPromotionManager_new>.Instance.SetNewIntersitial (crossInter);
+			GarmeRen.Singleton<CrossPromotionManager_new>.Instance.SetNewIntersitial (crossInter);
 			crossInter.ShowIntersitial ();
 		}
 

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class InGameScene {
+    public static void Make() {
+    }
+
+    public static void Scene() {
+    }
+}

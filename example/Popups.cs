@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Popups {
+    public static void Make() {
+    }
+
+    public static void Assign(PopupManager popups) {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class SelectLevelScene {
+    public static void Make() {
+    }
+
+    public static void Scene() {
+    }
+}

@@ -1,0 +1,27 @@
+// Stands in for EncryptedPlayerPrefs: the same keys and values kept plainly in PlayerPrefs.
+using UnityEngine;
+
+public static class EncryptedPlayerPrefs
+{
+    public static string[] keys;
+
+    public static int GetInt(string key, int defaultValue = 0)
+    {
+        return PlayerPrefs.GetInt(key, defaultValue);
+    }
+
+    public static void SetInt(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+    }
+
+    public static string GetString(string key, string defaultValue = "")
+    {
+        return PlayerPrefs.GetString(key, defaultValue);
+    }
+
+    public static void SetString(string key, string value)
+    {
+        PlayerPrefs.SetString(key, value);
+    }
+}
