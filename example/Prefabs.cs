@@ -9,6 +9,7 @@ public static class Prefabs {
     public static Transform PopupRoot;
     public static Image Dimming;
     public static Toast Toast;
+    public static Transform Coin;
 
     public static void Make() {
         Host.MakePrefab(() => {
@@ -19,6 +20,7 @@ public static class Prefabs {
 
             GameObject toast = Build.Go("Toast");
             Toast = Build.Add<Toast>(toast, "rectTrs", toast.transform, "showTime", 0.3f);
+            Coin = Build.Add<Image>(Build.Go("Coin")).transform;
             return 0;
         });
         Popups.Make();

@@ -60,6 +60,15 @@ public static class Scenes {
         Build.Set(splash, "splash", Build.Arts("splash", 3));
     }
 
+    /// <summary>
+    /// The coin counter of the top bar, with its shop button; canvas is the scene's "Canvas".
+    /// </summary>
+    public static CoinArea CoinArea(Transform topBar, Transform canvas) {
+        CoinArea area = Build.Add<CoinArea>("CoinArea", topBar, "coinPrefab", Prefabs.Coin, "coinCnt", 10, "localParent", topBar, "canvas", canvas);
+        Build.Button("Shop", area.transform, area.OnPressedShopButton);
+        return area;
+    }
+
     static void Loading() {
         GameObject canvas = Build.Go("Canvas");
         canvas.AddComponent<CanvasScaler>();

@@ -21,7 +21,8 @@ public class ObjectPool<T> where T : Component {
 
     private void Grow(int count) {
         for (int i = 0; i < count; i++) {
-            T obj = Object.Instantiate(prefab, parent);
+            T obj = Object.Instantiate(prefab);
+            obj.transform.SetParent(parent, false);
             obj.name = name;
             obj.gameObject.SetActive(false);
             pool.Push(obj);
