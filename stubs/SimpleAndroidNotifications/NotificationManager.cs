@@ -15,8 +15,8 @@ namespace Assets.SimpleAndroidNotifications
 
         public static void CancelAll()
         {
+            Console.WriteLine("[Notification] cancelled " + Scheduled.Count);
             Scheduled.Clear();
-            Console.WriteLine("[Notification] cancel all");
         }
 
         public static void AndroidSetLocalPushs()
