@@ -29,7 +29,7 @@ public static class Scenes {
         Build.Add<ToastManager>(Build.Go("ToastManager"), "toastPrefab", Prefabs.Toast, "viewTime", 1.5f, "toastWaitInterval", 0.3f);
         Build.Add<BackKeyManager>(Build.Go("BackKeyManager"));
         Build.Add<InAppPurchaser>(Build.Go("InAppPurchaser"));
-        Build.Add<NativeReviewManager>(Build.Go("NativeReviewManager"));
+        Build.Add<NativeReviewManager>(Build.Go("NativeReviewManager"), "email", "support@example.com");
     }
 
     static void Splash() {

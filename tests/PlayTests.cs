@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class PlayTests {
     /// <summary>A fresh English start with saved progress at (stage, level), then that level's button.</summary>
-    static string Enter(int stage, int level) {
+    internal static string Enter(int stage, int level) {
         string data = Game.Start();
         Singleton<PlayerPrefsManager>.Instance.SetLastStageLevel(stage, level);
         Game.Start(dataPath: data);
@@ -62,7 +62,7 @@ public class PlayTests {
         return Trace(0, new List<ExampleBlock>()) ? found.Reverse().ToList() : null;
     }
 
-    static string SolveLevel() {
+    internal static string SolveLevel() {
         string screen = null;
         foreach (ExampleBlock[] p in Solve(Singleton<StageMapManager>.Instance.GetAnswer(GlobalValue.currStageIdx, GlobalValue.currLevelIdx))) screen = Drag(p);
         return screen;

@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         public static RuntimePlatform Platform = RuntimePlatform.Android;
         public static SystemLanguage Language = DeviceLanguage();
-        public static string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "WordPuzzleGame");
+        public static string DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "WordPuzzleGame");
         public static int ScreenWidth = 720, ScreenHeight = 1280;
         public static Vector2 MousePosition;
         public static bool ShowLog;
