@@ -7,7 +7,11 @@ public static class Program {
         Console.Write(ExampleHost.Screen());
         string line;
         while (!Host.HasQuit && (line = Console.ReadLine()) != null) {
-            Console.Write(ExampleHost.Do(line));
+            try {
+                Console.Write(ExampleHost.Do(line));
+            } catch (ArgumentException e) {
+                Console.WriteLine(e.Message);
+            }
         }
     }
 }
