@@ -115,6 +115,10 @@ public static class Build {
         return b;
     }
 
+    public static Text Title(Button button) {
+        return button.transform.FindChild("Title").GetComponent<Text>();
+    }
+
     public static void OnPointer(Component target, EventTriggerType type, Action<BaseEventData> handler) {
         Host.OnPointer(target.gameObject, type, handler);
     }

@@ -18,7 +18,7 @@ public static class InGamePopups {
             object[] texts = Labels(h, "descText");
             Button buy = Build.Button("Buy", h.transform, null, ""), no = Build.Button("No", h.transform, null, "");
             hint = Add<HintPopup>(h, texts, "titleTextKey", "hintTitle", "buyButton", buy.GetComponent<Image>(), "noButton", no.GetComponent<Image>(),
-                "costText", InGameScene.Title(buy), "noText", InGameScene.Title(no));
+                "costText", Build.Title(buy), "noText", Build.Title(no));
             buy.onClick.AddListener(hint.OnPressedBuyButton);
             no.onClick.AddListener(hint.OnPressedNoButton);
 
@@ -33,7 +33,7 @@ public static class InGamePopups {
             texts = Labels(a, "showAdDesc");
             Button watch = Build.Button("Watch", a.transform, null, ""), close = Build.Button("No", a.transform, null, "");
             showAd = Add<ShowAdPopup>(a, texts, "titleTextKey", "showAdTitle", "watchImg", watch.GetComponent<Image>(), "noImg", close.GetComponent<Image>(),
-                "watchImgText", InGameScene.Title(watch), "noText", InGameScene.Title(close));
+                "watchImgText", Build.Title(watch), "noText", Build.Title(close));
             watch.onClick.AddListener(showAd.OnPressedWatchButton);
             close.onClick.AddListener(showAd.OnPressedNoButton);
 

@@ -31,10 +31,6 @@ public static class InGameScene {
         return b;
     }
 
-    public static Text Title(Button b) {
-        return b.transform.FindChild("Title").GetComponent<Text>();
-    }
-
     public static void Scene() {
         Build.Go("Main Camera").AddComponent<Camera>();
         GameObject canvas = Build.Go("Canvas");
@@ -68,7 +64,7 @@ public static class InGameScene {
         ResultScene result = Build.Add<ResultScene>(res, "ani", res.AddComponent<Animator>(), "giftBoxSprites", Build.Arts("giftBox", 3),
             "circles", new[] { Build.Add<Image>("circle", res.transform), Build.Add<Image>("circle", res.transform), Build.Add<Image>("circle", res.transform) },
             "congratuelateText", congrats,
-            "nextButton", next.GetComponent<Image>(), "nextButtonText", Title(next), "congratuelateWords", new[] { "GREAT!", "AWESOME!", "EXCELLENT!" });
+            "nextButton", next.GetComponent<Image>(), "nextButtonText", Build.Title(next), "congratuelateWords", new[] { "GREAT!", "AWESOME!", "EXCELLENT!" });
         next.onClick.AddListener(result.OnPressedNextButton);
         install.onClick.AddListener(result.OnPressedInstallButton);
 
@@ -78,7 +74,7 @@ public static class InGameScene {
         // Added last so its Awake, which starts the level, finds the solving area awake.
         InGameController ctrl = Build.Add<InGameController>(canvas, "solvingArea", area, "inGameScene", board, "resultScene", result,
             "coloringButtons", new[] { ad.GetComponent<Image>(), hint.GetComponent<Image>() }, "adCostText", adCost, "stageText", level,
-            "freeBtnText", Title(ad), "hintBtnText", Title(hint), "endDelay", 0.8f, "effDelay", 1.2f);
+            "freeBtnText", Build.Title(ad), "hintBtnText", Build.Title(hint), "endDelay", 0.8f, "effDelay", 1.2f);
         reset.onClick.AddListener(ctrl.OnResetButton);
         hint.onClick.AddListener(ctrl.OnPressedHintButton);
         collect.onClick.AddListener(ctrl.OnPressedCollectButton);

@@ -51,10 +51,6 @@ public static class Popups {
         return Build.Add<T>(go, pairs.Concat(new object[] { "titleText", title, "titleTextKey", titleKey }).ToArray());
     }
 
-    static Text Title(Button b) {
-        return b.transform.FindChild("Title").GetComponent<Text>();
-    }
-
     static Button Dimming(string name, Transform parent) {
         GameObject go = Build.Go(name, parent, false);
         go.AddComponent<Image>();
@@ -70,7 +66,7 @@ public static class Popups {
         Image icon = Build.Add<Image>("Icon", c.transform);
         Text product = Build.Label("Product", c.transform);
         Button buy = Build.Button("Buy", c.transform, null, "");
-        ShopCell cell = Build.Add<ShopCell>(c, "cellIcon", icon, "productNameText", product, "buyButtonImg", buy.GetComponent<Image>(), "buyButtonText", Title(buy));
+        ShopCell cell = Build.Add<ShopCell>(c, "cellIcon", icon, "productNameText", product, "buyButtonImg", buy.GetComponent<Image>(), "buyButtonText", Build.Title(buy));
         buy.onClick.AddListener(cell.OnPressedBuyIcon);
 
         GameObject go = Root("ShopPopup");
@@ -82,9 +78,9 @@ public static class Popups {
         Text desc = Build.Label("Desc", ra.transform);
         Button buyNoAds = Build.Button("BuyNoAds", ra.transform, null, "");
         Button no = Build.Button("No", ra.transform, null, "");
-        RemoveAdsPopup remove = Add<RemoveAdsPopup>(ra, "removeAdTitle", "priceText", Title(buyNoAds), "descText", desc, "noText", Title(no));
+        RemoveAdsPopup remove = Add<RemoveAdsPopup>(ra, "removeAdTitle", "priceText", Build.Title(buyNoAds), "descText", desc, "noText", Build.Title(no));
         ShopPopup p = Add<ShopPopup>(go, "storeTitle", "shopCellPrefab", cell, "prices", new[] { "$0.99", "$2.99", "$5.99", "$12.99", "$19.99" },
-            "coinProducts", new[] { 650, 1800, 4000, 10000, 20000 }, "cellParent", cells, "restoreText", Title(restore),
+            "coinProducts", new[] { 650, 1800, 4000, 10000, 20000 }, "cellParent", cells, "restoreText", Build.Title(restore),
             "dimming", dim.GetComponent<Image>(), "removeAdPopup", remove, "restoreButton", restore.gameObject);
         restore.onClick.AddListener(p.OnPressedRestore);
         close.onClick.AddListener(p.OnPressedClose);
@@ -150,7 +146,7 @@ public static class Popups {
         Text count = Build.Label("Count", c.transform);
         Button more = Build.Button("SeeMore", c.transform, null, "");
         CollectCell cell = Build.Add<CollectCell>(c, "iconImg", icon, "categoryText", category, "countText", count, "seeMoreButton", more,
-            "seeMoreText", Title(more), "underLine", Build.Add<Image>("UnderLine", c.transform));
+            "seeMoreText", Build.Title(more), "underLine", Build.Add<Image>("UnderLine", c.transform));
 
         GameObject go = Root("CollectPopup");
         RectTransform cells = (RectTransform)Build.Go("Cells", go.transform).transform;
@@ -199,8 +195,8 @@ public static class Popups {
         Text multiple = Build.Label("Multiple", go.transform);
         Button watch = Build.Button("Watch", go.transform, null, "");
         Button no = Build.Button("No", go.transform, null, "");
-        CoinAdPopup p = Add<CoinAdPopup>(go, "coinAdTitle", "costText", cost, "costMultipleText", multiple, "descText", desc, "noText", Title(no),
-            "watchImgText", Title(watch), "noImg", no.GetComponent<Image>(), "watchImg", watch.GetComponent<Image>());
+        CoinAdPopup p = Add<CoinAdPopup>(go, "coinAdTitle", "costText", cost, "costMultipleText", multiple, "descText", desc, "noText", Build.Title(no),
+            "watchImgText", Build.Title(watch), "noImg", no.GetComponent<Image>(), "watchImg", watch.GetComponent<Image>());
         watch.onClick.AddListener(p.OnPressedWatchButton);
         no.onClick.AddListener(p.OnPressedClose);
         return p;
