@@ -275,6 +275,7 @@ public class ResultScene : MonoBehaviour
                 break;
             case ClearState.StageAllClear:
                 Singleton<PlayerPrefsManager>.Instance.SetLastStageLevel(GlobalValue.currStageIdx + 1, 0);
+                Singleton<PlayerPrefsManager>.Instance.SetAllClear(true);
                 break;
             default:
                 break;

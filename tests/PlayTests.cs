@@ -158,6 +158,16 @@ public class PlayTests {
         Assert.Contains("[URL] https://play.google.com/store/apps/", printed.ToString());
         Game.Do("tap Next");
         Assert.Equal("SelectStage", Host.SceneName);
+
+        // Replaying stage 4's last level after the all clear unlocks no stage.
+        Game.Do("tap Prev");
+        Assert.Contains("stageNameText \"Stage 4\"", Game.Do("tap Prev"));
+        Game.Do("tap Start");
+        Game.Do("tap Level#2");
+        SolveLevel();
+        Assert.DoesNotContain("stageText", Game.Do("wait 2"));
+        Game.Start(dataPath: Host.DataPath);
+        Assert.True(Singleton<PlayerPrefsManager>.Instance.GetAllClear());
         Assert.Empty(Host.Errors);
     }
 
