@@ -30,7 +30,7 @@ public class SaveTests {
         prefs = Singleton<PlayerPrefsManager>.Instance;
         string screen = ExampleHost.Screen();
         Assert.Equal(CountryType.English, Singleton<CountryManager>.Instance.currCountryType);
-        foreach (string item in new[] { "coinText \"345\"", "stageNameText \"Stage 2\"", "[Sound] (off)" })
+        foreach (string item in new[] { "coinText \"345\"", "stageNameText \"ステージ 2\"", "[Sound] (off)" })
             Assert.Contains(item, screen);
         Assert.Equal(new[] { 0, 2 }, prefs.GetHint());
         Assert.True(prefs.IsAlreadyWord("CAT"));

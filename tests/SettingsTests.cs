@@ -84,7 +84,7 @@ public class SettingsTests {
 
         data = Game.Start(SystemLanguage.Korean);
         Assert.Contains("[SettingTuto]", Game.Do("tap Korean"));
-        Assert.Contains("Notice:", Enter(data, 6));
+        Assert.Contains("안내:", Enter(data, 6));
         Assert.Equal(PopupType.KoreanTuto, Singleton<PopupManager>.Instance.popupStack.Single());
         Game.Do("tap Ok");
         Game.Do("back");

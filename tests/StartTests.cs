@@ -21,6 +21,7 @@ public class StartTests {
     public void KoreanDeviceShowsCountryPanelAndGoesOnWithTheChoice() {
         Game.Start(SystemLanguage.Korean);
         Assert.Equal("Splash", Host.SceneName);
+        Assert.Contains("titleText \"단어의 언어를 고르세요\"", ExampleHost.Screen());
         Assert.Contains("[Korean]", ExampleHost.Screen());
 
         string screen = Game.Do("tap Korean");
