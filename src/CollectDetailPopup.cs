@@ -38,6 +38,7 @@ public class CollectDetailPopup : BasePopup {
     private SolvingArea solving;
 
     private bool isReward;
+    private Vector3 closePos;
 
 
     public override void PreInit() {
@@ -48,6 +49,7 @@ public class CollectDetailPopup : BasePopup {
 
         wordList = new List<Text>();
         ansCellList = new List<AnswerCellRoot>();
+        closePos = closeTrs.localPosition;
     }
     public override void SetTexts() {
         base.SetTexts();
@@ -149,6 +151,8 @@ public class CollectDetailPopup : BasePopup {
         } else {
             isReward = false;
             bgTrs.sizeDelta = new Vector2(610, 540);
+            collectRewardObj.SetActive(false);
+            closeTrs.localPosition = closePos;
         }
 
         ShowPopup();

@@ -44,6 +44,7 @@ public class CoolTimeButton : MonoBehaviour, AdTimeListener
         isAttached = false;
 
         oriText = buttonText.text;
+        oriColor = buttonBG.color;
         Singleton<ADManager>.Instance.adTimeButtonList.Add(this);
 
         if (!Singleton<ADManager>.Instance.CanShowAdVideo())

@@ -94,8 +94,7 @@ public class CountryManager : Singleton<CountryManager>
                 LanguageManager.Instance.ChangeLanguage("vi-VN");
                 break;
             case SystemLanguage.Arabic:
-                // Arabic devices are given the "af" language code as written here.
-                LanguageManager.Instance.ChangeLanguage("af");
+                LanguageManager.Instance.ChangeLanguage("ar");
                 break;
             default:
                 LanguageManager.Instance.ChangeLanguage("en");

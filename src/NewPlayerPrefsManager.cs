@@ -23,14 +23,15 @@ public class NewPlayerPrefsManager {
 	public void InitNewPlayerPrefsMgr() {
         isInit = false;
 
-        // Loads the caches only when the migration flag is set and all three files exist;
-        // otherwise each missing file is rebuilt from PlayerPrefs.
+        // Loads the caches directly when the migration flag is set and all three files exist;
+        // otherwise each missing file is first rebuilt from PlayerPrefs.
         if (ES2_Load<bool>("migrateDone", false) && IsExitsAll()) {
             LoadCaches();
         }
         else {
             Debug.Log("[MELMEMEX] MIGRATE~~");
             MigratePlayerPrefs();
+            LoadCaches();
         }
 
         // Set true after either path finishes, including after a migration.
@@ -55,8 +56,6 @@ public class NewPlayerPrefsManager {
                 ES2.Save(e.Value, userInfoName + "?tag=" + e.Key);
             }
 
-            // Caches are filled only for files created here; a file that already exists leaves its
-            // cache unset.
             userDicCache = userDic;
         }
 
@@ -120,15 +119,18 @@ public class NewPlayerPrefsManager {
                 //exception handling
                 var userDic = PlayerPrefsManager.Instance.GetUserInfoDic();
                 foreach (var val in userDic) {
+                    if (val.Key != ct)
+                        continue;
+
                     if (val.Value.hintInfo == null)
                         val.Value.hintInfo = new int[0];
 
                     ES2.Save(val.Value, userInfoName + "?tag=" + val.Key);
                 }
 
-                // After a failed load the whole dictionary is replaced from PlayerPrefs, including
-                // languages already loaded in this loop.
-                userDicCache = userDic;
+                // After a failed load only this language is rebuilt from PlayerPrefs; the others keep
+                // their saved data.
+                userDicCache.Add(ct, userDic[ct]);
             }
 
             var collectInfo = ES2.LoadList<Category>(collectionName + "?tag=" + ct + "category");
@@ -140,6 +142,9 @@ public class NewPlayerPrefsManager {
                 //exception handling
                 var collectDic = PlayerPrefsManager.Instance.GetCollectingDic();
                 foreach (var val in collectDic) {
+                    if (val.Key != ct)
+                        continue;
+
                     var curCountryList = val.Value;
 
                     for (int i = 0; i < curCountryList.Count; i++) {
@@ -147,8 +152,8 @@ public class NewPlayerPrefsManager {
                     }
                 }
 
-                // The collection cache is replaced the same way after a failed load.
-                collectDicCache = collectDic;
+                // The collection of this language alone is rebuilt the same way.
+                collectDicCache.Add(ct, collectDic[ct]);
             }
         }
     }

@@ -23,7 +23,11 @@ public class ParticleCamera : MonoBehaviour {
 
         StartCoroutine(RenderParticles());
 
-        gameObject.SetActive(false);
+        cam.enabled = false;
+    }
+
+    private void OnDestroy() {
+        _renderTexture.Release();
     }
 
     #endregion

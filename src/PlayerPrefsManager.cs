@@ -95,6 +95,8 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
         DeleteByFilePath(userInfoFilePath);
         DeleteByFilePath(collectingFilePath);
         DeleteByFilePath(adInfoFilePath);
+        userInfoDicCache = null;
+        collectingDicCache = null;
 
         PlayerPrefs.DeleteAll();
     }
@@ -478,7 +480,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
     public void AddVisitedSelectLevel(int add)
     {
         int visitedScene = GetVisitedSelectLevel();
-        EncryptedPlayerPrefs.SetInt("canShowCoinAdPopup", visitedScene + 1);
+        EncryptedPlayerPrefs.SetInt("canShowCoinAdPopup", visitedScene + add);
     }
     public int GetVisitedSelectLevel()
     {

@@ -187,9 +187,7 @@ public class SolvingArea : MonoBehaviour
 
         collectEffect.ReleaseCollectEffect();
 
-        // An all-zero quaternion is not a unit rotation; it is written here as the reset value for
-        // the hint button.
-        hintButtonAni.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        hintButtonAni.transform.localRotation = Quaternion.identity;
 
         resetButtonAni.transform.localPosition = new Vector2(170, -40);
         resetButtonAni.transform.localScale = Vector3.one;
@@ -694,6 +692,8 @@ public class SolvingArea : MonoBehaviour
     {
         for (int i = 0; i < answers.Length; i++)
         {
+            if (ansDoneList.Contains(answers[i])) continue;
+
             for (int j = 0; j < exampleList.Count; j++)
             {
                 if (exampleList[j].myText == answers[i][0].ToString() && !exampleList[j].isDone)

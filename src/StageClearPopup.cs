@@ -59,6 +59,7 @@ public class StageClearPopup : BasePopup {
         // Taps before the animation event are ignored.
         if (!canSkip) return;
 
+        CancelInvoke("OnPressedSkip");
         Singleton<PopupManager>.Instance.PopHidePopup();
     }
 

@@ -44,6 +44,7 @@ public class ToastManager : Singleton<ToastManager> {
         StopAllCoroutines();
         toastRoutine = null;
         currKey = string.Empty;
+        currToast.StopAllCoroutines();
         currToast.HideToast();
         messagekeyQueue.Clear();
     }

@@ -92,9 +92,17 @@ public class PlayTests {
         Animator reset = ExampleHost.Find("Reset").GetComponent<Animator>();
         Drag(At((2, 3), (2, 2), (1, 2), (1, 1), (2, 1), (3, 0)));
         Assert.True(Build.Get<Dictionary<string, bool>>(reset, "bools")["isJumping"]);
-        Assert.Contains("No answer can be made now", Drag(At((0, 0), (1, 0))));
-
-        Game.Do("tap Reset");
+        float step = ExampleHost.StepSeconds;
+        ExampleHost.StepSeconds = 0.1f;
+        try {
+            // Reset is tapped while the toast still slides in; the toast stays hidden after it.
+            Assert.Contains("No answer can be made now", Drag(At((0, 0), (1, 0))));
+            Game.Do("tap Reset");
+        } finally {
+            ExampleHost.StepSeconds = step;
+        }
+        Game.Do("wait 1");
+        Assert.Equal(Vector2.zero, UnityEngine.Object.FindObjectOfType<Toast>().GetComponent<RectTransform>().anchoredPosition);
         Assert.False(Build.Get<Dictionary<string, bool>>(reset, "bools")["isJumping"]);
         Assert.All(Board(), b => Assert.False(b.isDone));
         Assert.Contains("[Next]", SolveLevel());
@@ -143,7 +151,17 @@ public class PlayTests {
         SolveLevel();
         Assert.Contains("stageText \"Stage 2\"", Game.Do("wait 0.5"));
         Assert.Contains("[Skip]", Game.Do("tap Skip"));
-        Assert.DoesNotContain("[Skip]", Game.Do("tap Skip"));
+        float step = ExampleHost.StepSeconds;
+        ExampleHost.StepSeconds = 0.1f;
+        try {
+            Assert.DoesNotContain("[Skip]", Game.Do("tap Skip"));
+            Game.Do("tap Shop");
+        } finally {
+            ExampleHost.StepSeconds = step;
+        }
+        // The shop, opened before the skipped popup's auto-hide delay ran out, stays open.
+        Assert.Contains("ShopPopupTitle", Game.Do("wait 3"));
+        Game.Do("back");
         Assert.Contains("coinText \"220\"", ExampleHost.Screen());
         Assert.Contains("stageNameText \"Stage 2\"", Game.Do("tap Next"));
         Assert.Equal("SelectStage", Host.SceneName);

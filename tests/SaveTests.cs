@@ -38,6 +38,25 @@ public class SaveTests {
         Assert.Empty(Host.Errors);
     }
 
+    [Theory]
+    [InlineData("userInfo.txt?tag=Korean")]
+    [InlineData("collection.txt?tag=Koreancategory")]
+    [InlineData("migrateDone")]
+    public void AnEntryThatFailsToLoadOrAMissingMigrationFlagKeepsTheOtherSavedData(string entry) {
+        string path = Game.Start();
+        PlayerPrefsManager prefs = Singleton<PlayerPrefsManager>.Instance;
+        prefs.SetCoin(345);
+        prefs.SetCollecting("CAT");
+        Game.Do("quit");
+        if (entry == "migrateDone") File.Delete(Path.Combine(path, entry));
+        else ES2.Save<object>(null, entry);
+
+        Game.Start(dataPath: path);
+        Assert.Contains("coinText \"345\"", ExampleHost.Screen());
+        Assert.True(Singleton<PlayerPrefsManager>.Instance.IsAlreadyWord("CAT"));
+        Assert.Empty(Host.Errors);
+    }
+
     [Fact]
     public void LosingFocusOrQuittingSchedulesTheReminderAndComingBackCancelsIt() {
         Game.Start();

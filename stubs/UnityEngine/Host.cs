@@ -131,7 +131,7 @@ namespace UnityEngine
             foreach (Call c in invokes.Where(i => i.at <= Time.time).ToList())
             {
                 invokes.Remove(c);
-                if (c.who && c.who.gameObject.activeInHierarchy) Send(c.who, c.method);
+                if (c.who) Send(c.who, c.method);
             }
             foreach (Component c in components.ToArray()) if (c is Animator a) a.Tick(dt);
             foreach (Component c in components.ToArray()) if (c.on && c.started) Send(c, "LateUpdate");

@@ -83,6 +83,7 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
         public RenderTexture(int width, int height, int depth) {}
+        public void Release() {}
     }
 
     public class ParticleSystem : Component

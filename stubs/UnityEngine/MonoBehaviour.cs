@@ -55,5 +55,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Host.StopRoutines(this); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Call { who = this, method = methodName, at = Time.time + time }); }
+        public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(c => c.who == this && c.method == methodName); }
     }
 }
