@@ -59,8 +59,13 @@ public class StageClearPopup : BasePopup {
         // Taps before the animation event are ignored.
         if (!canSkip) return;
 
-        CancelInvoke("OnPressedSkip");
         Singleton<PopupManager>.Instance.PopHidePopup();
+    }
+
+    public override void HidePopup() {
+        // However the popup closes, a pending auto-hide must not close the next popup on top.
+        CancelInvoke("OnPressedSkip");
+        base.HidePopup();
     }
 
 
