@@ -50,7 +50,7 @@ public class AnswerCellRoot : MonoBehaviour
 
         // Offsets the first cell so the row is centred at x = 0; e.g. 4 cells with space 70 starts
         // at -105.
-        float defaultX = -space * ((float)count * 0.5f - 0.5f);
+        float defaultX = -space * (count * 0.5f - 0.5f);
 
         for (int i = 0; i < count; i++)
         {

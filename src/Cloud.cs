@@ -17,7 +17,7 @@ public class Cloud : MonoBehaviour {
         this.moveTime = moveTime;
         this.delayTime =delayTime;
 
-        startPos = (Vector2)transform.localPosition;
+        startPos = transform.localPosition;
 
     
 

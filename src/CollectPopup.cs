@@ -61,7 +61,7 @@ public class CollectPopup : BasePopup {
                 Mathf.Clamp(Singleton<PlayerPrefsManager>.Instance.GetCollecting()[i].elementList.Count, 0, countOfCategory)
                 ,all[i].elementList.Count);
 
-            ((RectTransform)other.GetComponent<RectTransform>()).anchoredPosition = new Vector2(0,currPosY);
+            other.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,currPosY);
 
             // The index is copied so each listener keeps its own category instead of the last loop
             // value.

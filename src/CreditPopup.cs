@@ -15,7 +15,7 @@ public class CreditPopup : BasePopup {
         
         CountryType currCountry = Singleton<CountryManager>.Instance.currCountryType;
         for (int i = 0; i < buttons.Length; i++) {
-            ColorBlock c = ((Button)buttons[i]).colors;
+            ColorBlock c = buttons[i].colors;
             // The current language's button gets the darker colour; the others keep the default.
             if (i == ((int)currCountry)-1) {
                c.normalColor = GameColor.hexToColor("E28100");

@@ -64,10 +64,10 @@ public static class GameUtil{
     }
 
     public static int GetNormalizedWidth(){
-        return (int)((float)Screen.width / (float)Screen.height * 1280f);
+        return (int)((float)Screen.width / Screen.height * 1280f);
     }
     public static int GetNormalizedHeight(){
-        return (int)((float)Screen.height / (float)Screen.width * 720f);
+        return (int)((float)Screen.height / Screen.width * 720f);
     }
 
     public static bool IsShowIntersitial(CountryType countryType){

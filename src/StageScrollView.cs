@@ -78,7 +78,7 @@ public class StageScrollView : MonoBehaviour {
 
 		// With 5 slots and a spacing of 360, the content is 1440 wide and the waypoints are 0,
 		// 0.25, 0.5, 0.75 and 1.
-		anchoredMaxPosX = stageImgSpace * (float)(stageLength - 1);
+		anchoredMaxPosX = stageImgSpace * (stageLength - 1);
 		content.sizeDelta = new Vector2 (anchoredMaxPosX, 0f);
 		cam = Camera.main;
 		lastStageIdx = Singleton<PlayerPrefsManager>.Instance.GetLastStageLevel ().stageIdx;
@@ -101,7 +101,7 @@ public class StageScrollView : MonoBehaviour {
 				stageImgTransform.GetComponent<Image> ().sprite = stageImages [i];
 			}
 
-			wayPoints [i] = (float)i / (float)(stageLength - 1);
+			wayPoints [i] = (float)i / (stageLength - 1);
 			circleList.Add (stageImgTransform);
 		}
 

@@ -33,7 +33,7 @@ public class WordTower : MonoBehaviour {
 		// image's aspect ratio at the normalized width, e.g. width 720 with size 1440x2880 gives
 		// 720x1440.
 		if (GameUtil.IsIphoneX ()) {
-			((RectTransform)bgImgTrs.GetComponent<Image>().transform).GetComponent<Image> ().SetNativeSize();
+			bgImgTrs.GetComponent<Image> ().SetNativeSize();
 			bgImgTrs.sizeDelta = new Vector2 (bgImgTrs.sizeDelta.x * 0.69f, bgImgTrs.sizeDelta.y * 0.66f);
 		} else {
 			float scaledHeight = normalizedWidth * bgImgTrs.sizeDelta.y / bgImgTrs.sizeDelta.x;
