@@ -414,8 +414,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
             BinaryFormatter binFormatter = new BinaryFormatter();
             using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
             {
-                T loadedFile = (T)binFormatter.Deserialize(fileStream);
-                return loadedFile;
+                return (T)binFormatter.Deserialize(fileStream);
             }
         }
         catch

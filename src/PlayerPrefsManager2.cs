@@ -122,12 +122,10 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string SLstr = EncryptedPlayerPrefs.GetString("Coin");
         if (string.IsNullOrEmpty(SLstr))  //처음 시작일경우만 패스
         {
-            Dictionary<CountryType, int> retDic = InitCoin();
-            return retDic;
+            return InitCoin();
         }
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(SLstr));
-        Dictionary<CountryType, int> ret = (Dictionary<CountryType, int>)bf.Deserialize(ms);
-        return ret;
+        return (Dictionary<CountryType, int>)bf.Deserialize(ms);
     }
 
     /// <summary>
@@ -190,12 +188,10 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string SLstr = EncryptedPlayerPrefs.GetString("LastStageLevel");
         if (string.IsNullOrEmpty(SLstr))  //처음 시작일경우만 패스
         {
-            Dictionary<CountryType, StageLevel> retDic = InitSL();
-            return retDic;
+            return InitSL();
         }
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(SLstr));
-        Dictionary<CountryType, StageLevel> ret = (Dictionary<CountryType, StageLevel>)bf.Deserialize(ms);
-        return ret;
+        return (Dictionary<CountryType, StageLevel>)bf.Deserialize(ms);
     }
 
     Dictionary<CountryType, StageLevel> InitSL()
@@ -268,12 +264,10 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string Hintstr = EncryptedPlayerPrefs.GetString("Hint");
         if (string.IsNullOrEmpty(Hintstr))  //처음 시작일경우만 패스
         {
-            Dictionary<CountryType, int[]> retDic = InitHintDic();
-            return retDic;
+            return InitHintDic();
         }
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(Hintstr));
-        Dictionary<CountryType, int[]> ret = (Dictionary<CountryType, int[]>)bf.Deserialize(ms);
-        return ret;
+        return (Dictionary<CountryType, int[]>)bf.Deserialize(ms);
     }
 
     /// <summary>
@@ -346,12 +340,10 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string allClearstr = EncryptedPlayerPrefs.GetString("isAllClear");
         if (string.IsNullOrEmpty(allClearstr))  //처음 시작일경우만 패스
         {
-            Dictionary<CountryType, bool> retDic = InitIsAllClearDic();
-            return retDic;
+            return InitIsAllClearDic();
         }
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(allClearstr));
-        Dictionary<CountryType, bool> ret = (Dictionary<CountryType, bool>)bf.Deserialize(ms);
-        return ret;
+        return (Dictionary<CountryType, bool>)bf.Deserialize(ms);
     }
 
     Dictionary<CountryType, bool> InitIsAllClearDic()
@@ -473,12 +465,10 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string collectingstr = EncryptedPlayerPrefs.GetString("Collecting");
         if (string.IsNullOrEmpty(collectingstr))  //처음 시작일경우만 패스
         {
-            Dictionary<CountryType, List<Category>> retDic = InitCollectingDic();
-            return retDic;
+            return InitCollectingDic();
         }
         MemoryStream ms = new MemoryStream(Convert.FromBase64String(collectingstr));
-        Dictionary<CountryType, List<Category>> ret = (Dictionary<CountryType, List<Category>>)bf.Deserialize(ms);
-        return ret;
+        return (Dictionary<CountryType, List<Category>>)bf.Deserialize(ms);
     }
 
     /// <summary>
