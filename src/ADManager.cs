@@ -235,11 +235,11 @@ public class ADManager : Singleton<ADManager>
         {
             case RewardVideoType.GetCoin:
                 //코인획득 60 
-                Singleton<CoinArea>.Instance.AddCoinAndApply(60, transform.position, true, soundDelay);
+                Singleton<CoinArea>.Instance.AddCoinAndApply(GlobalValue.adCost, transform.position, true, soundDelay);
                 break;
             case RewardVideoType.GetCoinX3:
                 //코인 정답힌트 보상
-                Singleton<CoinArea>.Instance.AddCoinAndApply(60 * GlobalValue.hintCostMultiple, transform.position, true, soundDelay);
+                Singleton<CoinArea>.Instance.AddCoinAndApply(GlobalValue.adCost * GlobalValue.hintCostMultiple, transform.position, true, soundDelay);
                 break;
             default:
                 break;

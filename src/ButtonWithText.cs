@@ -22,12 +22,12 @@ public class ButtonWithText : UnityEngine.UI.Button {
 
 	public override void OnPointerUp(PointerEventData eventData) {
 		base.OnPointerUp (eventData);
-		colorText.color = new Color (255f / 255f, 255f / 255f, 255f / 255f);
+		colorText.color = Color.white;
 	}
 
 	public override void OnPointerExit(PointerEventData eventData) {
 		base.OnPointerExit (eventData);
-		colorText.color = new Color (255f / 255f, 255f / 255f, 255f / 255f);
+		colorText.color = Color.white;
 	}
 
 	public override void OnPointerEnter(PointerEventData eventData) {

@@ -33,13 +33,13 @@ public class LevelButton : MonoBehaviour {
 			break;
 		case ButtonType.Challanging:
 			buttonBg.color = GameColor.GetCurrTheme ().lvButtons [0];
-			levelText.color = new Color (1f, 1f, 1f);
+			levelText.color = Color.white;
 			lvButton.interactable = true;
 			startIcon.SetActive (true);
 			break;
 		case ButtonType.Cleard:
 			buttonBg.color = GameColor.GetCurrTheme ().lvButtons [0];
-			levelText.color = new Color (1f, 1f, 1f);
+			levelText.color = Color.white;
 			lvButton.interactable = true;
 			startIcon.SetActive (false);
 			break;

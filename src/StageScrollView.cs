@@ -143,7 +143,7 @@ public class StageScrollView : MonoBehaviour {
 		// slot.
 		if (nextIdx <= stageIdx && nextIdx < circleList.Count - 1) {
 			startButton.color = GameColor.GetTheme (nextIdx).buttons [0];
-			startText.color = new Color (1f, 1f, 1f);
+			startText.color = Color.white;
 			startBtnAni.enabled = true;
 		} else {
 			startButton.color = GameColor.GetTheme (nextIdx).startBtnDisable [0];
@@ -251,7 +251,7 @@ public class StageScrollView : MonoBehaviour {
 			startText.color = Color.Lerp (releasedStartTextColor, GameColor.GetTheme (nextIdx).startBtnDisable [1], t);
 		} else {
 			startButton.color = Color.Lerp (releasedStartButton, GameColor.GetTheme (nextIdx).buttons [0], t);
-			startText.color = Color.Lerp (releasedStartTextColor, new Color (1f, 1f, 1f), t);
+			startText.color = Color.Lerp (releasedStartTextColor, Color.white, t);
 		}
 		cam.backgroundColor = Color.Lerp (releasedColor, GameColor.GetTheme (nextIdx).bg, t);
 		if (nextIdx != currIdx) {
@@ -274,7 +274,7 @@ public class StageScrollView : MonoBehaviour {
 				startText.color = GameColor.GetTheme (nextIdx).startBtnDisable [1];
 			} else {
 				startButton.color = GameColor.GetTheme (nextIdx).buttons [0];
-				startText.color = new Color (1f, 1f, 1f);
+				startText.color = Color.white;
 			}
 		}
 		isLerping = false;

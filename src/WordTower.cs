@@ -72,7 +72,7 @@ public class WordTower : MonoBehaviour {
 			// locked. Later stages are entirely locked.
 			if (lastP.stageIdx > GlobalValue.currStageIdx) {
 				//cleard
-				lvText.color = new Color(1f, 1f, 1f);
+				lvText.color = Color.white;
 				lvButton.InitLevelButton (i, ButtonType.Cleard);
 			} else if (lastP.stageIdx == GlobalValue.currStageIdx) {
 				if (i < lastP.levelIdx) {
@@ -80,7 +80,7 @@ public class WordTower : MonoBehaviour {
 					//cleard
 					lvButton.InitLevelButton (i, ButtonType.Cleard);
 				} else if (i == lastP.levelIdx) {
-					lvText.color = new Color(1f, 1f, 1f);
+					lvText.color = Color.white;
 					lvButton.InitLevelButton (i, ButtonType.Challanging);
 				} else {
 					lvText.color = GameColor.GetCurrTheme().lvButtonDisableText;
