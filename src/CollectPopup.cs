@@ -55,23 +55,23 @@ public class CollectPopup : BasePopup {
         collectCellParent.sizeDelta = new Vector2(0, 135*all.Count);
         
         for (int i = 0; i < all.Count ; i++) {
-            var other = Instantiate(collectCellPrefab, collectCellParent);
+            var cell = Instantiate(collectCellPrefab, collectCellParent);
             int countOfCategory = Singleton<CollectingManager>.Instance.currCollectList[i].elementList.Count;
-            other.InitCollectCell(collectIcons[i],grayCollectIcons[i],all[i].name,
+            cell.InitCollectCell(collectIcons[i],grayCollectIcons[i],all[i].name,
                 Mathf.Clamp(Singleton<PlayerPrefsManager>.Instance.GetCollecting()[i].elementList.Count, 0, countOfCategory)
                 ,all[i].elementList.Count);
 
-            other.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,currPosY);
+            cell.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,currPosY);
 
             // The index is copied so each listener keeps its own category instead of the last loop
             // value.
             int temp = i;
-            other.GetButton().onClick.AddListener(()=>{
+            cell.GetButton().onClick.AddListener(()=>{
                 OnPressedSeeMore(temp);
             });
 
             currPosY -= marginY;
-            collectCellList.Add(other);
+            collectCellList.Add(cell);
         }
     }
 

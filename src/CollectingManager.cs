@@ -42,7 +42,7 @@ public class CollectingManager : Singleton<CollectingManager> {
 
     private List<Category> InitCollectingSource(TextAsset curCollectTextAsset) {
         var stringReader = new StringReader(curCollectTextAsset.text);
-        var dic = new List<Category>();
+        var categoryList = new List<Category>();
 
         Category category = null;
 
@@ -51,7 +51,7 @@ public class CollectingManager : Singleton<CollectingManager> {
             if (currLine == null) {
                 // Adds the last category at end of input, since no further '*' line will flush it.
                 if (category != null)
-                    dic.Add(category);
+                    categoryList.Add(category);
 
                 break;
             }
@@ -63,7 +63,7 @@ public class CollectingManager : Singleton<CollectingManager> {
             var isCategory = currLine[0] == '*';
             if (isCategory) {
                 if (category != null) {
-                    dic.Add(category);
+                    categoryList.Add(category);
                     category = null;
                 }
 
@@ -78,7 +78,7 @@ public class CollectingManager : Singleton<CollectingManager> {
             }
         }
 
-        return dic;
+        return categoryList;
     }
 
     public string FindCategory(string word) {

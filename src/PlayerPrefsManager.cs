@@ -328,11 +328,11 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
 
     public bool IsAlreadyWord(string word)	// 해당 단어를 이미 수집하였는지 확인
     {
-        List<Category> collectDic = GetCollecting();
+        List<Category> collectList = GetCollecting();
 
-        for (int i = 0; i < collectDic.Count; i++)
-            for (int j = 0; j < collectDic[i].elementList.Count; j++)
-                if (word == collectDic[i].elementList[j])
+        for (int i = 0; i < collectList.Count; i++)
+            for (int j = 0; j < collectList[i].elementList.Count; j++)
+                if (word == collectList[i].elementList[j])
                     return true;
 
         return false;
@@ -341,12 +341,12 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager>
     public int GetCollectingDoneIdx(string word)	// 해당 단어를 수집함으로써 조사장에 완성한 목록 Index 반환
     {
         string categoryName = Singleton<CollectingManager>.Instance.FindCategory(word);
-        List<Category> collectDic = GetCollecting();
+        List<Category> collectList = GetCollecting();
         List<Category> categoryAllSet = Singleton<CollectingManager>.Instance.currCollectList;
 
-        for (int i = 0; i < collectDic.Count; i++)
+        for (int i = 0; i < collectList.Count; i++)
         {
-            if (collectDic[i].name == categoryName && collectDic[i].elementList.Count == categoryAllSet[i].elementList.Count)
+            if (collectList[i].name == categoryName && collectList[i].elementList.Count == categoryAllSet[i].elementList.Count)
             {
                 return i;
             }

@@ -119,12 +119,12 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
 
         // An empty string means nothing was saved yet; the defaults are returned but not written
         // until the first SetCoin.
-        string SLstr = EncryptedPlayerPrefs.GetString("Coin");
-        if (string.IsNullOrEmpty(SLstr))  //처음 시작일경우만 패스
+        string coinstr = EncryptedPlayerPrefs.GetString("Coin");
+        if (string.IsNullOrEmpty(coinstr))  //처음 시작일경우만 패스
         {
             return InitCoin();
         }
-        MemoryStream ms = new MemoryStream(Convert.FromBase64String(SLstr));
+        MemoryStream ms = new MemoryStream(Convert.FromBase64String(coinstr));
         return (Dictionary<CountryType, int>)bf.Deserialize(ms);
     }
 
@@ -442,11 +442,11 @@ public class PlayerPrefsManager2 : Singleton<PlayerPrefsManager2>
         string category = CollectingManager.Instance.FindCategory(word);
 
         List<Category> myCollectLs = GetCollecting();
-        List<Category> PrevCollectLs = CollectingManager.Instance.currCollectList;
+        List<Category> allCollectLs = CollectingManager.Instance.currCollectList;
 
         for (int i = 0; i < myCollectLs.Count; i++)
         {
-            if (myCollectLs[i].name == category && myCollectLs[i].elementList.Count == PrevCollectLs[i].elementList.Count)
+            if (myCollectLs[i].name == category && myCollectLs[i].elementList.Count == allCollectLs[i].elementList.Count)
             {
                 return i;
             }

@@ -47,32 +47,32 @@ public class ShopPopup : BasePopup {
         // from 0.
         int startProductIdx = 1;
         for (int i = 0 ; i < coinProducts.Length  + marginDefault ; i++) {
-            ShopCell other = Instantiate(shopCellPrefab);
+            ShopCell cell = Instantiate(shopCellPrefab);
 
 
             // The watch-ad cell is never added to cellList, so theme recolouring skips it.
             if (i == 0) {//watch ad
-                other.InitShopCell(ShopCellType.Ad, 0, LanguageManager.Instance.GetTextValue("watch"), i, null);
+                cell.InitShopCell(ShopCellType.Ad, 0, LanguageManager.Instance.GetTextValue("watch"), i, null);
 
 
             } else if (i == 1 && marginDefault == 2) {  //remove ad
                 noAdsPrice = Singleton<InAppPurchaser>.Instance.GetPriceById(0);
 
-                other.InitShopCell(ShopCellType.RemoveAd, 0, noAdsPrice, 1,this);
-                cellList.Add(other);
+                cell.InitShopCell(ShopCellType.RemoveAd, 0, noAdsPrice, 1,this);
+                cellList.Add(cell);
 
             } else { //IAP
                 string price = Singleton<InAppPurchaser>.Instance.GetPriceById(startProductIdx);
 
-                other.InitShopCell(ShopCellType.Coin, coinProducts[startProductIdx - 1], price, startProductIdx, null);
+                cell.InitShopCell(ShopCellType.Coin, coinProducts[startProductIdx - 1], price, startProductIdx, null);
 
-                cellList.Add(other);
+                cellList.Add(cell);
                 startProductIdx++;
             }
 
-            RectTransform otherTrs = other.GetComponent<RectTransform>();
-            otherTrs.SetParent(cellParent, false);
-            otherTrs.anchoredPosition = new Vector2(0, currPosY);
+            RectTransform cellTrs = cell.GetComponent<RectTransform>();
+            cellTrs.SetParent(cellParent, false);
+            cellTrs.anchoredPosition = new Vector2(0, currPosY);
 
             currPosY -= marginY;
         }

@@ -70,11 +70,11 @@ public class Splash : MonoBehaviour
 
         //배경 이미지 해상도에 맞게 사이즈 맞추기 
         RectTransform bgTrs = bgImage.GetComponent<RectTransform>();
-        int normalizeH = GameUtil.GetNormalizedWidth();
+        int normalizeW = GameUtil.GetNormalizedWidth();
         // Keeps the background aspect ratio while its width is set to the normalized width; for
         // example 1080 wide, with a 720 by 1280 image, gives a height of 1920.
-        float newW = (normalizeH * bgTrs.sizeDelta.y) / bgTrs.sizeDelta.x;
-        bgTrs.sizeDelta = new Vector2(normalizeH, newW);
+        float newH = (normalizeW * bgTrs.sizeDelta.y) / bgTrs.sizeDelta.x;
+        bgTrs.sizeDelta = new Vector2(normalizeW, newH);
 
         isWaitingSplash = false;
         if (currCountryType == CountryType.NONE)
