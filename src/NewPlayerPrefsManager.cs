@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Moves saved data from PlayerPrefsManager into Easy Save 2 files and caches user info,
+/// collections and ad video counts.
+/// </summary>
 public class NewPlayerPrefsManager {
-    /// <summary>
-    /// Moves saved data from PlayerPrefsManager into Easy Save 2 files and caches user info,
-    /// collections and ad video counts.
-    /// </summary>
     public bool isInit { get; private set; }
 
     //cache...
